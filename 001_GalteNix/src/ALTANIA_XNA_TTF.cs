@@ -5,6 +5,12 @@ using System.Text;
 
 namespace GalteNix
 {
+    /// <summary>
+    /// Font numbers by their use in the game's writer: the MenuFont draws centred texts and the
+    /// controller font draws the button glyphs.
+    /// </summary>
+    public enum TextAlign { center = 1, right = 2 }
+
     public class ALTANIA_XNA_TTF
     {
         private List<SpriteFont> fontList;
@@ -55,7 +61,7 @@ namespace GalteNix
             WriteText(x, y, 1.0f, altania_sb.sb, spriteBatch, fontNr);
         }
 
-        public void WriteText(int x, int y, float size, ALTANIA_StringBuilder altania_sb, SpriteBatch spriteBatch, int fontNr)
+        public void WriteText(int x, int y, float size, ALTANIA_StringBuilder altania_sb, SpriteBatch spriteBatch, int fontNr = 0)
         {
             WriteText(x, y, size, altania_sb.sb, spriteBatch, fontNr);
         }
@@ -102,7 +108,7 @@ namespace GalteNix
         /// The origin is half the measured size, so x and y mark the text's centre. Scaling is
         /// applied around that centre.
         /// </summary>
-        public void WriteMenuText(int x, int y, float size, string text, SpriteBatch spriteBatch, int fontNr)
+        public void WriteMenuText(int x, int y, float size, string text, SpriteBatch spriteBatch, int fontNr = 0)
         {
             FontPos.X = x;
             FontPos.Y = y;
@@ -114,7 +120,12 @@ namespace GalteNix
             spriteBatch.End();
         }
 
-        public void plainDraw(int x, int y, float size, StringBuilder sb, SpriteBatch spriteBatch, int fontNr)
+        public void WriteMenuText(int x, int y, float size, string text, SpriteBatch spriteBatch, TextAlign align)
+        {
+            WriteMenuText(x, y, size, text, spriteBatch, (int)align);
+        }
+
+        public void plainDraw(int x, int y, float size, StringBuilder sb, SpriteBatch spriteBatch, int fontNr = 0)
         {
             FontPos.X = x;
             FontPos.Y = y;

@@ -164,7 +164,7 @@ namespace GalteNix
             myGame = g; 
             textWriter = new ALTANIA_XNA_TTF(myGame, "Font1");
             textWriter.addFont("xboxControllerSpriteFont");
-            background = myGame.Content.Load<Texture2D>("graphics/otherGames/otherBackground");
+            background = myGame.Content.Load<Texture2D>("graphics/OtherGames/otherBackground");
             otherGamesPointer = myGame.Content.Load<Texture2D>("graphics/OtherGames/otherGamesPointer");
 
             gameBoxTextures = new List<Texture2D>();

@@ -234,7 +234,7 @@ namespace Asphalt_Jungle
         protected override void LoadContent()
         {
             spriteBatch = new SpriteBatch(GraphicsDevice);
-            openingTexture = Content.Load<Texture2D>("Graphics/opening");
+            openingTexture = Content.Load<Texture2D>("graphics/opening");
         }
 
         protected override void UnloadContent()
@@ -461,7 +461,7 @@ namespace Asphalt_Jungle
                     if (currentState.Buttons.Back == ButtonState.Pressed
                         && previousState.Buttons.Back == ButtonState.Released
                         && highscoreTestRequested == false
-                        && menu.getMenuType() == Menu.MenuType.MAIN_MENU)
+                        && menu.getMenuType() == Menu.MenuType.START_CAREER)
                     {
                         openingMenu = true;
                         menu.setActive(false);

@@ -430,6 +430,8 @@ namespace Asphalt_Jungle
 			for( PlayerIndex p = PlayerIndex.One; p <= PlayerIndex.Four; p++ ) {
 				previousState[(int) p ] = currentState[(int) p ];
 				currentState[(int) p ] = GamePad.GetState( p ); }
+			previousKeyboardState = actualKeyboardState;
+			actualKeyboardState = Keyboard.GetState();
 
 			for( PlayerIndex p = PlayerIndex.One; p <= PlayerIndex.Four; p++ ) {
 				// Control passes to any acceptable pad whose state changed since the last frame.

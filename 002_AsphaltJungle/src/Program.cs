@@ -25,10 +25,8 @@ namespace Asphalt_Jungle
         {
             Exception ex = (Exception)e.ExceptionObject;
 
-            // The second argument is passed as a format argument. The message has no placeholder,
-            // so "Fatal Error" is never printed.
-            Console.WriteLine("Whoops! Please contact the developers (bugs@gamedev.example) with the following information:\n\n" +
-                ex.Message + ex.StackTrace, "Fatal Error");
+            Console.WriteLine("Fatal Error\n" + "Whoops! Please contact the developers (bugs@gamedev.example) with the following information:\n\n" +
+                ex.Message + ex.StackTrace);
         }
     }
 }
