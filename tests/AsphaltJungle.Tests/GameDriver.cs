@@ -16,7 +16,7 @@ namespace AsphaltJungle.Tests
     /// Runs the real game frame by frame, with the stand-in controller attached and the storage
     /// root in a fresh temporary folder. MonoGame allows one game at a time.
     /// </summary>
-    internal class GameDriver : IDisposable
+    public class GameDriver : IDisposable
     {
         public readonly Game1 Game;
         public readonly VirtualGamePad Pad;
@@ -53,7 +53,8 @@ namespace AsphaltJungle.Tests
             this.Pad.keyDown(padKey);
             this.Frames(2);
             this.Pad.keyUp(padKey);
-            this.Frames(2);
+            // The menu takes no new choice within 150 ms of the last one.
+            this.Frames(12);
         }
 
         /// <summary>
@@ -68,7 +69,7 @@ namespace AsphaltJungle.Tests
         /// <summary>
         /// From the opening screen past the loading screen into the main menu.
         /// </summary>
-        public Menu EnterMenu()
+        internal Menu EnterMenu()
         {
             this.Tap(Keys.S);
             Menu menu = Field<Menu>(this.Game, "menu");

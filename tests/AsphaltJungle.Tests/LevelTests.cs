@@ -1,0 +1,82 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Asphalt_Jungle;
+using Xunit;
+
+namespace AsphaltJungle.Tests
+{
+    public class LevelTests
+    {
+        /// <summary>
+        /// Steps the level as Game1 does each frame, 50 ms at a time, until the car has crashed.
+        /// </summary>
+        private static void driveUntilCrash(Level level)
+        {
+            TimeSpan total = TimeSpan.Zero;
+            TimeSpan step = TimeSpan.FromMilliseconds(50);
+            for (int i = 0; i < 2000 && !level.car.isCrashed(); i++)
+            {
+                total += step;
+                level.Update(new GameTime(total, step));
+            }
+            level.Update(new GameTime(total + step, step));
+        }
+
+        [Fact]
+        public void ALevelStartedFromTheMenuIsPlayedToItsGoalAndTheNextLevelStarts()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                driver.EnterMenu();
+                driver.Tap(Keys.A);
+                driver.Tap(Keys.A);
+                Level level = GameDriver.Field<Level>(driver.Game, "level");
+                Assert.False(level.getPause());
+
+                // Column 4 above and below START becomes bonus crossings: the car drives up, wraps
+                // at the top border, comes back from below and crashes into the used START tile.
+                FieldArray board = level.fieldArray;
+                foreach (int id in new[] { 4, 13, 22, 40, 49 })
+                {
+                    board.fieldArray[id].setFieldTypeAndRotation(Field.FieldType.ARROW_CROSSING, Field.FieldRotation.TOP);
+                    board.fieldArray[id].setBonusType(Field.BonusTypes.PLUS_250);
+                }
+                driveUntilCrash(level);
+
+                Assert.Equal(5 * 300, board.getPoints());
+                Assert.Equal(5, board.getBonusCount());
+                Assert.True(board.fieldArray[31].hasBeenUsed);
+                Assert.False(level.getGameOver());
+                Assert.True(level.isFinished());
+
+                driver.Tap(Keys.A);
+                Assert.Equal(2, level.getNrOfPlayedLevels());
+                Assert.False(level.isFinished());
+                Assert.False(level.car.isCrashed());
+                Assert.Equal(1500, board.getPoints());
+                Assert.False(board.fieldArray[31].hasBeenUsed);
+            }
+        }
+
+        [Fact]
+        public void AWrongTileEndsTheGameBelowTheGoal()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                driver.EnterMenu();
+                driver.Tap(Keys.A);
+                driver.Tap(Keys.A);
+                Level level = GameDriver.Field<Level>(driver.Game, "level");
+                FieldArray board = level.fieldArray;
+                board.fieldArray[22].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.DOWN);
+                board.fieldArray[13].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.RIGHT);
+                driveUntilCrash(level);
+
+                Assert.Equal(50, board.getPoints());
+                Assert.True(level.getGameOver());
+                Assert.False(level.isFinished());
+            }
+        }
+    }
+}
