@@ -23,15 +23,23 @@ namespace AsphaltJungle.Tests
             level.Update(new GameTime(total + step, step));
         }
 
+        /// <summary>
+        /// Start Game and then start on the quick start screen, with the controller.
+        /// </summary>
+        private static Level startQuickGame(GameDriver driver)
+        {
+            driver.EnterMenu();
+            driver.Tap(Keys.A);
+            driver.Tap(Keys.A);
+            return GameDriver.Field<Level>(driver.Game, "level");
+        }
+
         [Fact]
         public void ALevelStartedFromTheMenuIsPlayedToItsGoalAndTheNextLevelStarts()
         {
             using (GameDriver driver = new GameDriver())
             {
-                driver.EnterMenu();
-                driver.Tap(Keys.A);
-                driver.Tap(Keys.A);
-                Level level = GameDriver.Field<Level>(driver.Game, "level");
+                Level level = startQuickGame(driver);
                 Assert.False(level.getPause());
 
                 // Column 4 above and below START becomes bonus crossings: the car drives up, wraps
@@ -64,10 +72,7 @@ namespace AsphaltJungle.Tests
         {
             using (GameDriver driver = new GameDriver())
             {
-                driver.EnterMenu();
-                driver.Tap(Keys.A);
-                driver.Tap(Keys.A);
-                Level level = GameDriver.Field<Level>(driver.Game, "level");
+                Level level = startQuickGame(driver);
                 FieldArray board = level.fieldArray;
                 board.fieldArray[22].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.DOWN);
                 board.fieldArray[13].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.RIGHT);
