@@ -390,7 +390,7 @@ namespace Asphalt_Jungle
         {
             field.setBonusType(Field.BonusTypes.NOTHING);
 
-            int r = this.random.Next(0, Math.Max(1, this.decoPercentageMax + this.crossingPercentageMax + this.straightPercentageMax + this.curvePercentageMax));
+            int r = this.random.Next(0, this.decoPercentageMax + this.crossingPercentageMax + this.straightPercentageMax + this.curvePercentageMax);
             Field.FieldType type;
             if (r < this.decoPercentageMax)
             {
