@@ -720,6 +720,11 @@ namespace Asphalt_Jungle
                             textWriter.setColor(Color.White);
                             textWriter.WriteMenuText(560, 300, 0.5f, "(", this.spriteBatch, TextAlign.right);
                             textWriter.WriteMenuText(575, 480, 0.5f, "#", this.spriteBatch, TextAlign.right);
+
+                            if (showNotAllowedToBuyWindowBool)
+                            {
+                                menu.showNotAllowedToBuyWindow(spriteBatch);
+                            }
                         }
                         settings.Draw(spriteBatch);
                     }

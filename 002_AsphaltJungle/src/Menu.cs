@@ -462,10 +462,8 @@ namespace Asphalt_Jungle
 
 			    gamePadState.Buttons.Back == previousState[ (int) controllingPlayer ].Buttons.Back &&
 			    gamePadState.Buttons.Start == previousState[ (int) controllingPlayer ].Buttons.Start &&
-			    gamePadState.Triggers.Left >= 0.1f &&
-			    previousState[ (int) controllingPlayer ].Triggers.Left < 0.1f &&
-			    gamePadState.Triggers.Right >= 0.1f &&
-			    previousState[ (int) controllingPlayer ].Triggers.Right < 0.1f &&
+			    gamePadState.Triggers.Left == previousState[ (int) controllingPlayer ].Triggers.Left &&
+			    gamePadState.Triggers.Right == previousState[ (int) controllingPlayer ].Triggers.Right &&
 
 			    gamePadState.DPad.Down == previousState[ (int) controllingPlayer ].DPad.Down &&
 			    gamePadState.DPad.Left == previousState[ (int) controllingPlayer ].DPad.Left &&

@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Asphalt_Jungle;
 using Xunit;
@@ -34,6 +35,27 @@ namespace AsphaltJungle.Tests
             return GameDriver.Field<Level>(driver.Game, "level");
         }
 
+        /// <summary>
+        /// Column 4 above and below START becomes bonus crossings: the car drives up, wraps at the
+        /// top border, comes back from below and crashes into the used START tile.
+        /// </summary>
+        private static void driveThroughBonusCrossings(Level level)
+        {
+            foreach (int id in new[] { 4, 13, 22, 40, 49 })
+            {
+                level.fieldArray.fieldArray[id].setFieldTypeAndRotation(Field.FieldType.ARROW_CROSSING, Field.FieldRotation.TOP);
+                level.fieldArray.fieldArray[id].setBonusType(Field.BonusTypes.PLUS_250);
+            }
+            driveUntilCrash(level);
+        }
+
+        private static Color pixelAt(GameDriver driver, int x, int y)
+        {
+            Color[] pixels = new Color[driver.Game.Window.ClientBounds.Width * driver.Game.Window.ClientBounds.Height];
+            driver.Game.GraphicsDevice.GetBackBufferData(pixels);
+            return pixels[y * driver.Game.Window.ClientBounds.Width + x];
+        }
+
         [Fact]
         public void ALevelStartedFromTheMenuIsPlayedToItsGoalAndTheNextLevelStarts()
         {
@@ -42,15 +64,8 @@ namespace AsphaltJungle.Tests
                 Level level = startQuickGame(driver);
                 Assert.False(level.getPause());
 
-                // Column 4 above and below START becomes bonus crossings: the car drives up, wraps
-                // at the top border, comes back from below and crashes into the used START tile.
                 FieldArray board = level.fieldArray;
-                foreach (int id in new[] { 4, 13, 22, 40, 49 })
-                {
-                    board.fieldArray[id].setFieldTypeAndRotation(Field.FieldType.ARROW_CROSSING, Field.FieldRotation.TOP);
-                    board.fieldArray[id].setBonusType(Field.BonusTypes.PLUS_250);
-                }
-                driveUntilCrash(level);
+                driveThroughBonusCrossings(level);
 
                 Assert.Equal(5 * 300, board.getPoints());
                 Assert.Equal(5, board.getBonusCount());
@@ -64,6 +79,34 @@ namespace AsphaltJungle.Tests
                 Assert.False(level.car.isCrashed());
                 Assert.Equal(1500, board.getPoints());
                 Assert.False(board.fieldArray[31].hasBeenUsed);
+            }
+        }
+
+        [Fact]
+        public void YAtTheEndOfTheTrialDrawsTheNotAllowedToBuyWindowUntilB()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                Level level = startQuickGame(driver);
+                for (int i = 0; i < 3; i++)
+                {
+                    driveThroughBonusCrossings(level);
+                    Assert.True(level.isFinished());
+                    driver.Tap(Keys.A);
+                }
+                Assert.True(level.isEndOfTrialMode(new GameTime()));
+                Color endOfTrial = pixelAt(driver, 20, 20);
+
+                driver.Tap(Keys.Y);
+                Assert.True(GameDriver.Field<bool>(driver.Game, "showNotAllowedToBuyWindowBool"));
+                Color[] window = new Color[1];
+                GameDriver.Field<Texture2D>(GameDriver.Field<Menu>(driver.Game, "menu"), "background").GetData(0, new Rectangle(0, 0, 1, 1), window, 0, 1);
+                Assert.Equal(window[0], pixelAt(driver, 20, 20));
+                Assert.NotEqual(endOfTrial, window[0]);
+
+                driver.Tap(Keys.B);
+                Assert.False(GameDriver.Field<bool>(driver.Game, "showNotAllowedToBuyWindowBool"));
+                Assert.Equal(endOfTrial, pixelAt(driver, 20, 20));
             }
         }
 

@@ -1,3 +1,5 @@
+using System;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Asphalt_Jungle;
 using GalteNix;
@@ -13,6 +15,41 @@ namespace AsphaltJungle.Tests
             driver.Frames(heldFrames);
             driver.SetKeyboardKey(key, false);
             driver.Frames(12);
+        }
+
+        /// <summary>
+        /// Steps the menu alone, as Game1 does each frame, in 10 s steps.
+        /// </summary>
+        private static void idle(Menu menu, int seconds)
+        {
+            TimeSpan step = TimeSpan.FromSeconds(10);
+            for (int i = 0; i < seconds / 10; i++)
+            {
+                menu.Update(new GameTime(step * (i + 1), step));
+            }
+        }
+
+        [Fact]
+        public void ThreeMinutesWithoutInputReturnToTheOpeningScreenAndATriggerStartsTheCountAgain()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                Menu menu = driver.EnterMenu();
+                idle(menu, 170);
+                Assert.True(menu.getTimePassedWithoutInput() >= 170000);
+
+                driver.Pad.keyDown(Keys.T);
+                driver.Frames(1);
+                Assert.True(menu.getTimePassedWithoutInput() < 1000);
+                idle(menu, 170);
+                driver.Frames(1);
+                Assert.False(GameDriver.Field<bool>(driver.Game, "openingMenu"));
+
+                idle(menu, 20);
+                driver.Frames(1);
+                Assert.True(GameDriver.Field<bool>(driver.Game, "openingMenu"));
+                Assert.False(menu.getActive());
+            }
         }
 
         [Fact]
