@@ -27,6 +27,8 @@ namespace AsphaltJungle.Tests
         private Field tile(int id, Field.FieldType type, Field.FieldRotation rotation)
         {
             this.board.fieldArray[id].setFieldTypeAndRotation(type, rotation);
+            // A random crossing's bonus would stay with the new type.
+            this.board.fieldArray[id].setBonusType(Field.BonusTypes.NOTHING);
             return this.board.fieldArray[id];
         }
 

@@ -118,6 +118,7 @@ namespace AsphaltJungle.Tests
                 Level level = startQuickGame(driver);
                 FieldArray board = level.fieldArray;
                 board.fieldArray[22].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.DOWN);
+                board.fieldArray[22].setBonusType(Field.BonusTypes.NOTHING);
                 board.fieldArray[13].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.RIGHT);
                 driveUntilCrash(level);
 
