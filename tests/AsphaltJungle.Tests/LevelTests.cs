@@ -51,9 +51,10 @@ namespace AsphaltJungle.Tests
 
         private static Color pixelAt(GameDriver driver, int x, int y)
         {
-            Color[] pixels = new Color[driver.Game.Window.ClientBounds.Width * driver.Game.Window.ClientBounds.Height];
+            Rectangle window = driver.Game.Window.ClientBounds;
+            Color[] pixels = new Color[window.Width * window.Height];
             driver.Game.GraphicsDevice.GetBackBufferData(pixels);
-            return pixels[y * driver.Game.Window.ClientBounds.Width + x];
+            return pixels[y * window.Width + x];
         }
 
         [Fact]
