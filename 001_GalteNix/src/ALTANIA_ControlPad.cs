@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
@@ -12,8 +13,7 @@ namespace GalteNix
     {
         public Buttons chooseButton = Buttons.A;
         /// <summary>
-        /// A flag combination. IsButtonDown on combined flags needs every flag held, so B and Back
-        /// must be down together.
+        /// A flag combination. Each flag counts on its own, so B or Back alone is the back button.
         /// </summary>
         public Buttons backButton = Buttons.B | Buttons.Back;
 
@@ -41,18 +41,24 @@ namespace GalteNix
 
         public bool backButtonPressed(GamePadState currentState)
         {
-            if (currentState.IsButtonDown(backButton))
+            foreach (Buttons button in Enum.GetValues(typeof(Buttons)))
             {
-                return true;
+                if ((backButton & button) != 0 && currentState.IsButtonDown(button))
+                {
+                    return true;
+                }
             }
             return false;
         }
 
         public bool backButtonPressed(GamePadState currentState, GamePadState previousState)
         {
-            if (currentState.IsButtonDown(backButton) && previousState.IsButtonUp(backButton))
+            foreach (Buttons button in Enum.GetValues(typeof(Buttons)))
             {
-                return true;
+                if ((backButton & button) != 0 && currentState.IsButtonDown(button) && previousState.IsButtonUp(button))
+                {
+                    return true;
+                }
             }
             return false;
         }

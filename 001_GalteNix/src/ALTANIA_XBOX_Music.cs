@@ -70,10 +70,14 @@ namespace GalteNix
         /// </summary>
         public void initSampleMediaLibrary()
         {
-            // On a rescan the old entries and the total are cleared first. Otherwise the song
-            // count would be added on top of the previous total.
+            // On a rescan the old libraries are disposed, and the entries and the total are
+            // cleared first. Otherwise the song count would be added on top of the previous total.
             if (sampleMediaLibrary.Count > 0)
             {
+                for (int i = 0; i < sampleMediaLibrary.Count; i++)
+                {
+                    sampleMediaLibrary[i].Dispose();
+                }
                 sampleMediaLibrary.Clear();
                 nrOfAlbums.Clear();
                 nrOfSongs.Clear();
@@ -99,6 +103,7 @@ namespace GalteNix
                     sampleMediaLibrary.RemoveAt(i);
                     nrOfAlbums.RemoveAt(i);
                     nrOfSongs.RemoveAt(i);
+                    i--;
                 }
             }
             // The total counts only the libraries still in the list.

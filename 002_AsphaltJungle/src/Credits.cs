@@ -52,11 +52,11 @@ namespace Asphalt_Jungle
         }
 
         /// <summary>
-        /// The finalizer disposes the background texture if it was not already disposed.
+        /// The finalizer disposes the background texture if it was loaded and not already disposed.
         /// </summary>
         ~Credits()
         {
-            if (!this.backgroundTexture.IsDisposed)
+            if (this.backgroundTexture != null && !this.backgroundTexture.IsDisposed)
             {
                 this.backgroundTexture.Dispose();
             }

@@ -225,8 +225,9 @@ namespace Asphalt_Jungle
 
             // antialiasing
             graphics.PreferMultiSampling = true;
-            // The multisampling request is made here, after the graphics device has already been
-            // created in base.Initialize.
+            // The graphics device was already created in base.Initialize, so the request is
+            // applied to it here.
+            graphics.ApplyChanges();
             GraphicsDevice.PresentationParameters.MultiSampleCount = 4;
         }
 
@@ -247,6 +248,9 @@ namespace Asphalt_Jungle
             // Released before" detects one press per button push instead of repeating every frame.
             previousState = currentState;
             currentState = GamePad.GetState(controllingPlayer);
+            // base.Update, and with it the GamerServicesComponent, runs on every frame, also on
+            // the opening screen and on the frames that return early below.
+            base.Update(gameTime);
             settings.Update(gameTime);
 
             // xbox 360 trial mode
@@ -445,9 +449,10 @@ namespace Asphalt_Jungle
                             newName = "-Eiersalat#Omelett++";
                         }
                         // The score is stored only once the Guide has closed, so the typed name is
-                        // final; afterwards the request flag and the sentinel are reset so the
-                        // next highscore can be entered.
-                        if (!Guide.IsVisible)
+                        // final, and only if the catch has not stored it already; afterwards the
+                        // request flag and the sentinel are reset so the next highscore can be
+                        // entered.
+                        if (highscoreTestRequested && !Guide.IsVisible)
                         {
                             menu.testHighscore(newName, level.getScore(), level.getNrOfPlayedLevels(), level.getStartingDifficulty());
                             highscoreTestRequested = false;
@@ -584,9 +589,6 @@ namespace Asphalt_Jungle
                         music.playRandomMusic(gameTime, settings.getMusicVolume(), true);
                     }
                 }
-                // base.Update, and with it the GamerServicesComponent, runs only after the opening
-                // screen is left.
-                base.Update(gameTime);
             }
         }
         // End of every Level

@@ -367,7 +367,9 @@ namespace Asphalt_Jungle
                 }
             }
 
-            fastForward = false;
+            // The play time and refill timer below use the trigger of this frame; the car and
+            // the field get it further down.
+            fastForward = currentState.Triggers.Right >= 0.2f;
             car.setFastForward(false);
             fieldArray.setFastForward(false);
 
@@ -716,11 +718,13 @@ namespace Asphalt_Jungle
         }
 
         /// <summary>
-        /// Starts a fresh run at level 1 with goal 1000. HARD and IMPOSSIBLE pass true to the field
-        /// reset.
+        /// Starts a fresh run at level 1 with goal 1000 and the first difficulty step. HARD and
+        /// IMPOSSIBLE pass true to the field reset.
         /// </summary>
         public void reset()
         {
+            actualDifficultyLevel = 0;
+            setDifficultySettings(actualDifficultyLevel);
             returnToMainMenu = false;
 
             endOfTrialMode = false;

@@ -22,6 +22,8 @@ namespace Asphalt_Jungle
         private Texture2D carTextureRight = null;
         private Texture2D carTextureDown = null;
         private Texture2D carTextureLeft = null;
+        // The car's own content, so that its textures are shared with no other user.
+        private ContentManager content = null;
         private Settings settings = null;
 
         public enum MovementType { WALKUP, WALKRIGHT, WALKDOWN, WALKLEFT, STAND };
@@ -53,10 +55,11 @@ namespace Asphalt_Jungle
             isInitialized = true;
 
             myGame = g;
-            carTextureUp = myGame.Content.Load<Texture2D>("graphics/Car/car_up");
-            carTextureRight = myGame.Content.Load<Texture2D>("graphics/Car/car_right");
-            carTextureDown = myGame.Content.Load<Texture2D>("graphics/Car/car_down");
-            carTextureLeft = myGame.Content.Load<Texture2D>("graphics/Car/car_left");
+            content = new ContentManager(myGame.Services, myGame.Content.RootDirectory);
+            carTextureUp = content.Load<Texture2D>("graphics/Car/car_up");
+            carTextureRight = content.Load<Texture2D>("graphics/Car/car_right");
+            carTextureDown = content.Load<Texture2D>("graphics/Car/car_down");
+            carTextureLeft = content.Load<Texture2D>("graphics/Car/car_left");
             
             carPos.X = carStartX;
             carPos.Y = carStartY;
@@ -438,28 +441,28 @@ namespace Asphalt_Jungle
             switch (settings.getCarColor())
             {
                 case Settings.CarColor.RED:
-                    carTextureUp = myGame.Content.Load<Texture2D>("graphics/Car/car_up");
-                    carTextureRight = myGame.Content.Load<Texture2D>("graphics/Car/car_right");
-                    carTextureDown = myGame.Content.Load<Texture2D>("graphics/Car/car_down");
-                    carTextureLeft = myGame.Content.Load<Texture2D>("graphics/Car/car_left");
+                    carTextureUp = content.Load<Texture2D>("graphics/Car/car_up");
+                    carTextureRight = content.Load<Texture2D>("graphics/Car/car_right");
+                    carTextureDown = content.Load<Texture2D>("graphics/Car/car_down");
+                    carTextureLeft = content.Load<Texture2D>("graphics/Car/car_left");
                     break;
                 case Settings.CarColor.BLUE:
-                    carTextureUp = myGame.Content.Load<Texture2D>("graphics/Car/car_up_blue");
-                    carTextureRight = myGame.Content.Load<Texture2D>("graphics/Car/car_right_blue");
-                    carTextureDown = myGame.Content.Load<Texture2D>("graphics/Car/car_down_blue");
-                    carTextureLeft = myGame.Content.Load<Texture2D>("graphics/Car/car_left_blue");
+                    carTextureUp = content.Load<Texture2D>("graphics/Car/car_up_blue");
+                    carTextureRight = content.Load<Texture2D>("graphics/Car/car_right_blue");
+                    carTextureDown = content.Load<Texture2D>("graphics/Car/car_down_blue");
+                    carTextureLeft = content.Load<Texture2D>("graphics/Car/car_left_blue");
                     break;
                 case Settings.CarColor.YELLOW:
-                    carTextureUp = myGame.Content.Load<Texture2D>("graphics/Car/car_up_brown");
-                    carTextureRight = myGame.Content.Load<Texture2D>("graphics/Car/car_right_brown");
-                    carTextureDown = myGame.Content.Load<Texture2D>("graphics/Car/car_down_brown");
-                    carTextureLeft = myGame.Content.Load<Texture2D>("graphics/Car/car_left_brown");
+                    carTextureUp = content.Load<Texture2D>("graphics/Car/car_up_brown");
+                    carTextureRight = content.Load<Texture2D>("graphics/Car/car_right_brown");
+                    carTextureDown = content.Load<Texture2D>("graphics/Car/car_down_brown");
+                    carTextureLeft = content.Load<Texture2D>("graphics/Car/car_left_brown");
                     break;
                 case Settings.CarColor.GREEN:
-                    carTextureUp = myGame.Content.Load<Texture2D>("graphics/Car/car_up_green");
-                    carTextureRight = myGame.Content.Load<Texture2D>("graphics/Car/car_right_green");
-                    carTextureDown = myGame.Content.Load<Texture2D>("graphics/Car/car_down_green");
-                    carTextureLeft = myGame.Content.Load<Texture2D>("graphics/Car/car_left_green");
+                    carTextureUp = content.Load<Texture2D>("graphics/Car/car_up_green");
+                    carTextureRight = content.Load<Texture2D>("graphics/Car/car_right_green");
+                    carTextureDown = content.Load<Texture2D>("graphics/Car/car_down_green");
+                    carTextureLeft = content.Load<Texture2D>("graphics/Car/car_left_green");
                     break;
             }
             
@@ -509,9 +512,8 @@ namespace Asphalt_Jungle
         }
 
         /// <summary>
-        /// Disposes the car textures when the object is finalized. Because they come from the
-        /// shared ContentManager, they may also be disposed for other users of the same assets,
-        /// which is why Draw checks IsDisposed.
+        /// Disposes the car textures when the object is finalized. They come from the car's own
+        /// ContentManager, so no other user of the same assets loses them.
         /// </summary>
         ~Puzzle_Car()
         {

@@ -388,9 +388,8 @@ namespace Asphalt_Jungle
                             }
                             catch (Exception e)
                             {
-                                // Serialization errors inside DoSaveGame are swallowed there. This
-                                // retry only fires if opening or closing the stream throws outside
-                                // that catch.
+                                // Any error in DoSaveGame, opening, writing or closing, queues the
+                                // save again for the next Update.
                                 e.ToString();
                                 saveRequested = true;
                             }
@@ -442,6 +441,7 @@ namespace Asphalt_Jungle
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

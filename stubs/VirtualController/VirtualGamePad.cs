@@ -75,7 +75,7 @@ namespace VirtualController
         }
 
         /// <summary>
-        /// Runs only once the game updates its components, which is after the opening screen.
+        /// Runs on every frame, as the game updates its components.
         /// </summary>
         public override void Update(GameTime gameTime)
         {

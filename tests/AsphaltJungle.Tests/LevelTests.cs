@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -49,6 +50,12 @@ namespace AsphaltJungle.Tests
             driveUntilCrash(level);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void initializeAnotherCar(Game game)
+        {
+            new Puzzle_Car().Initialize(game);
+        }
+
         private static Color pixelAt(GameDriver driver, int x, int y)
         {
             Rectangle window = driver.Game.Window.ClientBounds;
@@ -64,6 +71,22 @@ namespace AsphaltJungle.Tests
             {
                 Level level = startQuickGame(driver);
                 Assert.False(level.getPause());
+                float firstSpeed = level.car.getSpeed();
+
+                // The right trigger runs the refill timer 2.5 times as fast.
+                driver.Pad.keyDown(Keys.T);
+                driver.Frames(1);
+                double refill = GameDriver.Field<double>(level, "refillTimer");
+                level.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(100)));
+                Assert.Equal(250, refill - GameDriver.Field<double>(level, "refillTimer"), 3);
+                driver.Pad.keyUp(Keys.T);
+                driver.Frames(1);
+
+                // Another car that is collected leaves this car's textures alone.
+                initializeAnotherCar(driver.Game);
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.False(GameDriver.Field<Texture2D>(level.car, "carTextureUp").IsDisposed);
 
                 FieldArray board = level.fieldArray;
                 driveThroughBonusCrossings(level);
@@ -80,6 +103,16 @@ namespace AsphaltJungle.Tests
                 Assert.False(level.car.isCrashed());
                 Assert.Equal(1500, board.getPoints());
                 Assert.False(board.fieldArray[31].hasBeenUsed);
+
+                // Level 3 is harder; a new run from the menu starts easy again.
+                level.startNextLevel(new GameTime());
+                Assert.NotEqual(firstSpeed, level.car.getSpeed());
+                driver.Tap(Keys.S);
+                driver.Tap(Keys.Back);
+                driver.Tap(Keys.A);
+                driver.Tap(Keys.A);
+                Assert.Equal(1, level.getNrOfPlayedLevels());
+                Assert.Equal(firstSpeed, level.car.getSpeed());
             }
         }
 

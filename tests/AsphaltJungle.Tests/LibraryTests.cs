@@ -69,6 +69,14 @@ namespace AsphaltJungle.Tests
             Assert.False(control.isButtonPressed(0, a, a, noKeys, noKeys));
             Assert.True(control.isButtonPressed(0, a, a, space, noKeys));
             Assert.False(control.isButtonPressed(0, a, a, space, space));
+
+            // The pad's back button is B or Back, each on its own.
+            ALTANIA_ControlPad controlPad = new ALTANIA_ControlPad();
+            GamePadState back = pad(Vector2.Zero, Buttons.Back);
+            Assert.True(controlPad.backButtonPressed(pad(Vector2.Zero, Buttons.B)));
+            Assert.True(controlPad.backButtonPressed(back, none));
+            Assert.False(controlPad.backButtonPressed(back, back));
+            Assert.False(controlPad.backButtonPressed(a));
         }
 
         [Fact]

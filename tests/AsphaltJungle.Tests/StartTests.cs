@@ -7,12 +7,30 @@ namespace AsphaltJungle.Tests
 {
     public class StartTests
     {
+        private class UpdateCounter : GameComponent
+        {
+            public int Updates;
+
+            public UpdateCounter(Game game) : base(game)
+            {
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                this.Updates++;
+            }
+        }
+
         [Fact]
         public void OpeningScreenDrawsShippedContent()
         {
             using (GameDriver driver = new GameDriver())
             {
+                UpdateCounter counter = new UpdateCounter(driver.Game);
+                driver.Game.Components.Add(counter);
                 driver.Frames(5);
+                // The game's components run on the opening screen as well.
+                Assert.True(counter.Updates >= 5);
                 // Under Xvfb, with no window manager, the full-screen window keeps its first size.
                 Rectangle window = driver.Game.Window.ClientBounds;
                 Color[] pixels = new Color[window.Width * window.Height];

@@ -146,6 +146,8 @@ namespace GalteNix.Storage
                 }
                 catch
                 {
+                    // The selector was not shown, so a later call may show it again.
+                    storageDeviceSelected = false;
                 }
             }
 
