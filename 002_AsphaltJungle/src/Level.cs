@@ -368,7 +368,7 @@ namespace Asphalt_Jungle
             }
 
             // The play time and refill timer below use the trigger of this frame; the car and
-            // the field get it further down.
+            // the field get the same flag further down.
             fastForward = currentState.Triggers.Right >= 0.2f;
             car.setFastForward(false);
             fieldArray.setFastForward(false);
@@ -477,7 +477,7 @@ namespace Asphalt_Jungle
                 levelFinished = true;
             }
 
-            if (currentState.Triggers.Right >= 0.2f)
+            if (fastForward)
             {
                 fastForward = true;
                 fieldArray.setFastForward(true);
