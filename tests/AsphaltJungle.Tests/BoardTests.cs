@@ -26,9 +26,10 @@ namespace AsphaltJungle.Tests
 
         private Field tile(int id, Field.FieldType type, Field.FieldRotation rotation)
         {
-            this.board.fieldArray[id].setFieldTypeAndRotation(type, rotation);
-            // A random crossing's bonus would stay with the new type.
+            // A random crossing's bonus would stay with the new type, and only a crossing takes
+            // a new one, so it is cleared first.
             this.board.fieldArray[id].setBonusType(Field.BonusTypes.NOTHING);
+            this.board.fieldArray[id].setFieldTypeAndRotation(type, rotation);
             return this.board.fieldArray[id];
         }
 

@@ -151,8 +151,10 @@ namespace AsphaltJungle.Tests
             {
                 Level level = startQuickGame(driver);
                 FieldArray board = level.fieldArray;
-                board.fieldArray[22].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.DOWN);
+                // A crossing's bonus stays through a change of type, and only a crossing takes a
+                // new one, so it is cleared first.
                 board.fieldArray[22].setBonusType(Field.BonusTypes.NOTHING);
+                board.fieldArray[22].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.DOWN);
                 board.fieldArray[13].setFieldTypeAndRotation(Field.FieldType.ARROW_STRAIGHT, Field.FieldRotation.RIGHT);
                 driveUntilCrash(level);
 
