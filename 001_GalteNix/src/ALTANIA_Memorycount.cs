@@ -60,7 +60,7 @@ namespace GalteNix
 
             if (counter >= 10)
             {
-                average = (long)(averageCount / counter);
+                average = averageCount / counter;
                 counter = 0;
                 averageCount = 0;
             }

@@ -27,7 +27,7 @@ namespace GalteNix
         private List<long> timeList;
         private int activeIteration;
         public long timeOverMultipleIterations;
-        private long medianTime;
+        private long averageTime;
         private Color color = Color.Black;
 
         public ALTANIA_Stopwatch(Game g, string _name, int _posX, int _posY)
@@ -95,13 +95,13 @@ namespace GalteNix
                     timeList[activeIteration] = time;
                 }
 
-                // Despite its name this is the integer mean. Times of 3, 4 and 6 give 13 / 3 = 4.
-                medianTime = 0;
+                // The integer mean. Times of 3, 4 and 6 give 13 / 3 = 4.
+                averageTime = 0;
                 for (int i = 0; i < timeList.Count; i++)
                 {
-                    medianTime += timeList[i];
+                    averageTime += timeList[i];
                 }
-                medianTime = medianTime / timeList.Count;
+                averageTime = averageTime / timeList.Count;
             }
         }
 
@@ -120,7 +120,7 @@ namespace GalteNix
             }
             else
             {
-                stringBuilder.Append(medianTime);
+                stringBuilder.Append(averageTime);
             }
 
             textWriter.setColor(color);

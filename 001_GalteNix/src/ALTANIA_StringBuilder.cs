@@ -8,7 +8,7 @@ namespace GalteNix
     public class ALTANIA_StringBuilder
     {
         public StringBuilder sb;
-        public int value1;
+        public int lastAppendedInt;
 
         public ALTANIA_StringBuilder (string s)
         {
@@ -49,13 +49,13 @@ namespace GalteNix
         }
 
         /// <summary>
-        /// Only the int overload records value1, so it keeps the last int appended and not long or
-        /// float values.
+        /// Only the int overload records lastAppendedInt, so long and float values are not kept in
+        /// it.
         /// </summary>
         public void Append(int i)
         {
             sb.Append(i);
-            this.value1 = i;
+            this.lastAppendedInt = i;
         }
 
         public void Append(long l)
