@@ -45,7 +45,7 @@ namespace Asphalt_Jungle
         /// Total playing time in seconds, used only for the overview text. It is refreshed by
         /// setAbsolutePlayTime and by every testForNewMedals call.
         /// </summary>
-        private int temp_absolutePlayTime = 0;
+        private int absolutePlayTimeSeconds = 0;
 
         private List<Medal> medal_List = null;
 
@@ -83,7 +83,7 @@ namespace Asphalt_Jungle
 
         public void setAbsolutePlayTime(int t)
         {
-            temp_absolutePlayTime = t;
+            absolutePlayTimeSeconds = t;
         }
 
         #endregion
@@ -255,7 +255,7 @@ namespace Asphalt_Jungle
         public void testForNewMedals(int scoreIncludingDifficultyMultiplier, int levelNr, int difficulty, int nrOfPositiveBoni, int nrOfnegativeBoni, double levelTime, GameTime gameTime, int absolutePlayTime)
         {
             // Stored so the overview shows the same play time that the Asphaltaholic check used.
-            temp_absolutePlayTime = absolutePlayTime;
+            absolutePlayTimeSeconds = absolutePlayTime;
             //medal nr. 1 - Make your first step
 
             if (levelNr > 1)
@@ -375,21 +375,21 @@ namespace Asphalt_Jungle
 
                 // playing time is split into hours, minutes and seconds. For example, 7385 s shows
                 // as 2 hours, 3 minutes, 5 seconds.
-                if (temp_absolutePlayTime < 60)
-                    textWriter.WriteMenuText(370, 525, 0.3f, "Total playing time = 0 hours, 0 minutes, " + temp_absolutePlayTime + " seconds", spriteBatch);
-                else if (temp_absolutePlayTime < 3600)
+                if (absolutePlayTimeSeconds < 60)
+                    textWriter.WriteMenuText(370, 525, 0.3f, "Total playing time = 0 hours, 0 minutes, " + absolutePlayTimeSeconds + " seconds", spriteBatch);
+                else if (absolutePlayTimeSeconds < 3600)
                 {
-                    int minutes = temp_absolutePlayTime / 60;
-                    int seconds = temp_absolutePlayTime - (minutes * 60);
+                    int minutes = absolutePlayTimeSeconds / 60;
+                    int seconds = absolutePlayTimeSeconds - (minutes * 60);
                     string text = "Total playing time = 0 hours, " + minutes + " minutes, " + seconds + " seconds";
                     textWriter.WriteMenuText(370, 525, 0.3f, text, spriteBatch);
 
                 }
                 else
                 {
-                    int hours = temp_absolutePlayTime / 3600;
-                    int minutes = (temp_absolutePlayTime - (hours * 3600)) / 60;
-                    int seconds = temp_absolutePlayTime - (minutes * 60 + hours * 3600);
+                    int hours = absolutePlayTimeSeconds / 3600;
+                    int minutes = (absolutePlayTimeSeconds - (hours * 3600)) / 60;
+                    int seconds = absolutePlayTimeSeconds - (minutes * 60 + hours * 3600);
                     string text = "Total playing time = " + hours + " hours, " + minutes + " minutes, " + seconds + " seconds";
                     textWriter.WriteMenuText(370, 525, 0.3f, text, spriteBatch);
                 }

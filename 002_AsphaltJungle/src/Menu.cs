@@ -66,7 +66,7 @@ namespace Asphalt_Jungle
 		List<GamePadState> previousState;
 		KeyboardState previousKeyboardState, actualKeyboardState;
 
-		int showHelp1 = 0;
+		int helpPageNr = 0;
 
 		bool initialized;
  		Texture2D exitMenuTexture;
@@ -331,7 +331,7 @@ namespace Asphalt_Jungle
 					break;
 				case MenuType.HELP:
 					menuType = MenuType.HELP;
-					showHelp1 = 0;
+					helpPageNr = 0;
 					break;
 				case MenuType.OPTIONS:
 					menuType = MenuType.OPTIONS;
@@ -646,9 +646,9 @@ namespace Asphalt_Jungle
 							buttonPressedOptionsMenu();
 							break;
 						case MenuType.HELP:
-							showHelp1++;
+							helpPageNr++;
 							// Help pages cycle through 0 to 3.
-							if( showHelp1 > 3 ) showHelp1 = 0;
+							if( helpPageNr > 3 ) helpPageNr = 0;
 							break;
 						case MenuType.OTHER_GAMES:
 							otherGames.buttonAPressed();
