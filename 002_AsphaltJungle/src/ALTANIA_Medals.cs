@@ -187,8 +187,7 @@ namespace Asphalt_Jungle
         {                        
             // The list holds struct copies, so the copy is changed and then written back. Changing
             // medal_List[nr].earned in place would not compile. Any nr outside 0 to 7 throws.
-            Medal m = new Medal();
-            m = medal_List[nr];
+            Medal m = medal_List[nr];
             m.setEarned(b);
             medal_List[nr] = m;            
         }

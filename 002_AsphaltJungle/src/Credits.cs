@@ -3,7 +3,6 @@ namespace Asphalt_Jungle
     using GalteNix;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Credits screen: one background and fixed text lines. Resources are loaded on the first
@@ -39,11 +38,11 @@ namespace Asphalt_Jungle
             spriteBatch.Draw(this.backgroundTexture, this.backgroundTexturePosition, Color.White);
             spriteBatch.End();
             this.textWriter.setColor(Color.LightCyan);
-            this.textWriter.WriteMenuText(0x190, 150, 1.5f, "Developed by", spriteBatch);
+            this.textWriter.WriteMenuText(400, 150, 1.5f, "Developed by", spriteBatch);
             this.textWriter.setColor(Color.LightGreen);
-            this.textWriter.WriteMenuText(0x190, 200, 1.5f, "Lindenfeld Games", spriteBatch);
-            this.textWriter.WriteMenuText(0x190, 250, 1.5f, "Tom Brenner", spriteBatch);
-            this.textWriter.WriteMenuText(0x190, 300, 1.5f, "support@lindenfeld.example", spriteBatch);
+            this.textWriter.WriteMenuText(400, 200, 1.5f, "Lindenfeld Games", spriteBatch);
+            this.textWriter.WriteMenuText(400, 250, 1.5f, "Tom Brenner", spriteBatch);
+            this.textWriter.WriteMenuText(400, 300, 1.5f, "support@lindenfeld.example", spriteBatch);
             this.textWriter.setColor(Color.LightCyan);
             this.textWriter.WriteMenuText(400, 350, 1.5f, "Additional Testing", spriteBatch);
             this.textWriter.setColor(Color.LightGreen);

@@ -438,8 +438,7 @@ namespace Asphalt_Jungle
                 // lists hold three pictures, and Update and Draw index them with one shared
                 // picture number.
                 case FieldType.CONSTRUCTION_SITE:
-                    Random tmpRand = new Random();
-                    this.animationChangeTimer = tmpRand.Next(0, (int)animationChangeTime);
+                    this.animationChangeTimer = new Random().Next(0, (int)animationChangeTime);
                     this.animationLeftRight = new List<Texture2D>();
                     this.animationLeftRight.Add(this.myGame.Content.Load<Texture2D>("graphics/animated/construction_site_leftright_1"));
                     this.animationLeftRight.Add(this.myGame.Content.Load<Texture2D>("graphics/animated/construction_site_leftright_2"));

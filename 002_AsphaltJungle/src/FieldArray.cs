@@ -34,7 +34,7 @@ namespace Asphalt_Jungle
         /// <summary>
         /// Column 4, row 3: the tile that holds the car's start point (430, 365).
         /// </summary>
-        private static int startFieldId = 3 * 9 + 4;
+        private static int startFieldId = 3 * nrOfColumns + 4;
 
         private int curvePercentageMax;
         private int straightPercentageMax;

@@ -291,9 +291,9 @@ namespace Asphalt_Jungle
                 case GalteNix.DifficultyLevels.DIFFICULTY.EASY:
                     return fieldArray.getPoints();
                 case GalteNix.DifficultyLevels.DIFFICULTY.NORMAL:
-                    return (int)((float)fieldArray.getPoints() * 1.25f);
+                    return (int)(fieldArray.getPoints() * 1.25f);
                 case GalteNix.DifficultyLevels.DIFFICULTY.HARD:
-                    return (int)((float)fieldArray.getPoints() * 1.5f);
+                    return (int)(fieldArray.getPoints() * 1.5f);
                 case GalteNix.DifficultyLevels.DIFFICULTY.IMPOSSIBLE:
                     return fieldArray.getPoints() * 2;
                 default:
@@ -452,9 +452,7 @@ namespace Asphalt_Jungle
                     if ((car.isCrashed() == false || fieldArray.getPoints() < levelGoal)
                         && levelFinished == false)
                     {
-                        bool rotated = false;
-                        rotated = fieldArray.rotateLeft();
-                        if (rotated == true)
+                        if (fieldArray.rotateLeft())
                         {
                             // The car turns together with its tile only while it is still waiting
                             // to start.
@@ -479,13 +477,11 @@ namespace Asphalt_Jungle
 
             if (fastForward)
             {
-                fastForward = true;
                 fieldArray.setFastForward(true);
                 car.setFastForward(true);
             }
             else
             {
-                fastForward = false;
                 fieldArray.setFastForward(false);
                 car.setFastForward(false);
             }
@@ -689,7 +685,7 @@ namespace Asphalt_Jungle
             // points.
             levelGoal = fieldArray.getPoints() + levelGoalIncreaser;
             // On EASY, the first levels pass false to nextLevel; every other case passes true.
-            if ((int)difficultyLevels.getStartingDifficulty() == (int)GalteNix.DifficultyLevels.DIFFICULTY.EASY && activeLevelNr <= 2)
+            if (difficultyLevels.getStartingDifficulty() == GalteNix.DifficultyLevels.DIFFICULTY.EASY && activeLevelNr <= 2)
             {
                 fieldArray.nextLevel(false);
             }
